@@ -86,6 +86,7 @@ namespace renvofen.micaps3
             chart1d.Visible = false;
             chart1d.AutoSize = false;
             chart1d.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
+            chart1d.MouseDown += new MouseEventHandler(OnMouseDown);
 
 
             ToolStripSeparator separate = new ToolStripSeparator();
@@ -97,6 +98,9 @@ namespace renvofen.micaps3
             ts0.Name = "tlnpToolStripButton";
             ts0.Size = new System.Drawing.Size(23, 22);
             ts0.Text = "&一维图";
+            ts0.Click += new EventHandler(ts0Clicked);
+            userAddedTool.Add(separate);
+            userAddedTool.Add(ts0);
 
             chart1d.BackgroundImage = Image.FromFile(deployPath + "/mn.jpg");
         }
@@ -183,7 +187,7 @@ namespace renvofen.micaps3
 
 
 
-            if (choice == "1")
+            if (choice == "33")
             {
                 if (File.Exists(pathpp))
                 {

@@ -18,8 +18,9 @@ namespace renvofen.micaps3
         {
             zedGraphControl1 = new ZedGraphControl();
             zedGraphControl1.Dock = DockStyle.Fill;
-            // The chart covers the whole window, so a press on it is a press on the window.
-            zedGraphControl1.MouseDown += delegate(object sender, MouseEventArgs e) { OnMouseDown(e); };
+            // The chart covers the whole window, so a press on it is a press on the window; ZedGraph
+            // hides Control.MouseDown under its own event, so the handler goes on the Control one.
+            ((Control)zedGraphControl1).MouseDown += delegate(object sender, MouseEventArgs e) { OnMouseDown(e); };
             Controls.Add(zedGraphControl1);
         }
         /// <summary>

@@ -70,4 +70,41 @@ public class D1l2TestFormatTests
         Assert.Equal(new[] { "3", "a", "b.5", "-7" }, D1l2TestFormat.ToStringArray("a,b.5; -7").Take(4));
         Assert.Equal(new[] { "1", "54511", null }, D1l2TestFormat.ToStringArray("54511 x").Take(3));
     }
+
+    [Fact]
+    public void ToolbarButtonShowsThenHidesTheChart()
+    {
+        ArrayList tools;
+        Start(out tools);
+        ToolStripButton button = (ToolStripButton)tools[1];
+        button.PerformClick();
+        Assert.True(D1l2TestFormat.chart1d.Visible);
+        Assert.Equal("RENVOFEN_MICAPS3_D1", GlobalRes.currentToolBarRegisterModualName);
+        button.PerformClick();
+        Assert.False(D1l2TestFormat.chart1d.Visible);
+        Assert.Equal("RENVOFEN_MICAPS3_MAIN", GlobalRes.currentToolBarRegisterModualName);
+    }
+
+    [Fact]
+    public void MapClickFindsTheStationWithinATenthOfADegree()
+    {
+        ArrayList tools;
+        D1l2TestFormat plugin = Start(out tools);
+        Open(plugin);
+        FieldInfo station = typeof(D1l2TestFormat).GetField("stationhao", BindingFlags.NonPublic | BindingFlags.Instance);
+        plugin.MapMessageHandler(null, 0, 0, 0, Point.Empty, new PointF(121.4f, 31.45f), new ArrayList());
+        Assert.Equal("58362", station.GetValue(plugin));
+        plugin.MapMessageHandler(null, 0, 0, 0, Point.Empty, new PointF(121.6f, 31.4f), new ArrayList());
+        Assert.Equal("-9999", station.GetValue(plugin));
+    }
+
+    [Fact]
+    public void PressOnTheChartRecordsTheLastPoint()
+    {
+        ArrayList tools;
+        D1l2TestFormat plugin = Start(out tools);
+        typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(D1l2TestFormat.chart1d.Controls[0], new object[] { new MouseEventArgs(MouseButtons.Left, 1, 12, 34, 0) });
+        Assert.Equal(new Point(12, 34), plugin.lastpoint);
+    }
 }
