@@ -295,8 +295,8 @@ namespace renvofen.micaps3
                 }
             }
             // A token still open at the end of the line is stored only when the line ends in a
-            // digit.
-            if ((line[line.Length - 1] >= '0' && line[line.Length - 1] <= '9'))
+            // digit; an empty line has no tokens.
+            if (line.Length > 0 && (line[line.Length - 1] >= '0' && line[line.Length - 1] <= '9'))
             {
                 strout[num] = line.Substring(j, line.Length - j);
                 num++;

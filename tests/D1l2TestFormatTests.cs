@@ -51,6 +51,7 @@ public class D1l2TestFormatTests
     [Theory]
     [InlineData("diamond 4 data")]
     [InlineData("diamond")]
+    [InlineData("")]
     public void OtherHeadersAreRefused(string header)
     {
         Assert.Equal("no", new D1l2TestFormat().TestFormatByHeader(header));
