@@ -193,30 +193,32 @@ namespace renvofen.micaps3
                 {
                     // The first two lines are read and discarded as the header; station records
                     // start on the third line.
-                    StreamReader fl = new StreamReader(pathpp);
-                    string tmpfileline = fl.ReadLine();
-                    tmpfileline = fl.ReadLine();
-                    while ((tmpfileline = fl.ReadLine()) != null)
+                    using (StreamReader fl = new StreamReader(pathpp))
                     {
-
-                        string[] line = ToStringArray(tmpfileline);
-                        // Column 2 is longitude, column 3 is latitude and column 1 is the station
-                        // number.
-                        lonxx = Convert.ToDouble(line[2]);
-                        latyy = Convert.ToDouble(line[3]);
-
-                        // The distance is measured directly in degrees with a 0.1 radius. The
-                        // first station within range wins and later ones are not checked.
-                        if (Math.Sqrt((lonlat.X - lonxx) * (lonlat.X - lonxx) + (lonlat.Y - latyy) * (lonlat.Y - latyy)) <= 0.1)
+                        string tmpfileline = fl.ReadLine();
+                        tmpfileline = fl.ReadLine();
+                        while ((tmpfileline = fl.ReadLine()) != null)
                         {
-                            stationhao = line[1];
 
-                            break;
+                            string[] line = ToStringArray(tmpfileline);
+                            // Column 2 is longitude, column 3 is latitude and column 1 is the station
+                            // number.
+                            lonxx = Convert.ToDouble(line[2]);
+                            latyy = Convert.ToDouble(line[3]);
+
+                            // The distance is measured directly in degrees with a 0.1 radius. The
+                            // first station within range wins and later ones are not checked.
+                            if (Math.Sqrt((lonlat.X - lonxx) * (lonlat.X - lonxx) + (lonlat.Y - latyy) * (lonlat.Y - latyy)) <= 0.1)
+                            {
+                                stationhao = line[1];
+
+                                break;
+                            }
+
                         }
 
+                        fl.Close();
                     }
-
-                    fl.Close();
                 }
             }
 

@@ -32,22 +32,24 @@ namespace renvofen.micaps3
             GraphPane pane = zedGraphControl1.GraphPane;
             pane.CurveList.Clear();
             // The first two lines are the header; station records start on the third line.
-            StreamReader fl = new StreamReader(filename);
-            string tmpfileline = fl.ReadLine();
-            pane.Title.Text = tmpfileline;
-            tmpfileline = fl.ReadLine();
-            while ((tmpfileline = fl.ReadLine()) != null)
+            using (StreamReader fl = new StreamReader(filename))
             {
-                // Slot 1 is the station number, 2 and 3 its longitude and latitude, then its values.
-                string[] line = D1l2TestFormat.ToStringArray(tmpfileline);
-                PointPairList points = new PointPairList();
-                for (int i = 4; i <= Convert.ToInt32(line[0]); i++)
+                string tmpfileline = fl.ReadLine();
+                pane.Title.Text = tmpfileline;
+                tmpfileline = fl.ReadLine();
+                while ((tmpfileline = fl.ReadLine()) != null)
                 {
-                    points.Add(i - 3, Convert.ToDouble(line[i]));
+                    // Slot 1 is the station number, 2 and 3 its longitude and latitude, then its values.
+                    string[] line = D1l2TestFormat.ToStringArray(tmpfileline);
+                    PointPairList points = new PointPairList();
+                    for (int i = 4; i <= Convert.ToInt32(line[0]); i++)
+                    {
+                        points.Add(i - 3, Convert.ToDouble(line[i]));
+                    }
+                    pane.AddCurve(line[1], points, colors[pane.CurveList.Count % colors.Length], SymbolType.Circle);
                 }
-                pane.AddCurve(line[1], points, colors[pane.CurveList.Count % colors.Length], SymbolType.Circle);
+                fl.Close();
             }
-            fl.Close();
             zedGraphControl1.AxisChange();
             zedGraphControl1.Invalidate();
         }
