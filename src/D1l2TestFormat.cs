@@ -17,10 +17,10 @@ namespace renvofen.micaps3
     /// </summary>
     public class D1l2TestFormat : TestFormatClass ,IUserMessageHandler
     {
-        private string pathpp;
-        private double latyy;
-        private double lonxx;
-        private string stationhao;
+        private string stationFilePath;
+        private double latitude;
+        private double longitude;
+        private string stationNumber;
         private string filename1;
         private string choice;
         public Point lastpoint;
@@ -176,24 +176,24 @@ namespace renvofen.micaps3
             chart1d.Refresh();
 
             // These -9999 values are what remain when no file or no nearby station is found.
-            pathpp = "-9999";//默认值
-            latyy = -9999;
-            lonxx = -9999;
-            stationhao = "-9999";
+            stationFilePath = "-9999";//默认值
+            latitude = -9999;
+            longitude = -9999;
+            stationNumber = "-9999";
 
 
-            pathpp = filename1;
+            stationFilePath = filename1;
 
 
 
 
             if (choice == "33")
             {
-                if (File.Exists(pathpp))
+                if (File.Exists(stationFilePath))
                 {
                     // The first two lines are read and discarded as the header; station records
                     // start on the third line.
-                    using (StreamReader fl = new StreamReader(pathpp))
+                    using (StreamReader fl = new StreamReader(stationFilePath))
                     {
                         string tmpfileline = fl.ReadLine();
                         tmpfileline = fl.ReadLine();
@@ -203,14 +203,14 @@ namespace renvofen.micaps3
                             string[] line = ToStringArray(tmpfileline);
                             // Column 2 is longitude, column 3 is latitude and column 1 is the station
                             // number.
-                            lonxx = Convert.ToDouble(line[2]);
-                            latyy = Convert.ToDouble(line[3]);
+                            longitude = Convert.ToDouble(line[2]);
+                            latitude = Convert.ToDouble(line[3]);
 
                             // The distance is measured directly in degrees with a 0.1 radius. The
                             // first station within range wins and later ones are not checked.
-                            if (Math.Sqrt((lonlat.X - lonxx) * (lonlat.X - lonxx) + (lonlat.Y - latyy) * (lonlat.Y - latyy)) <= 0.1)
+                            if (Math.Sqrt((lonlat.X - longitude) * (lonlat.X - longitude) + (lonlat.Y - latitude) * (lonlat.Y - latitude)) <= 0.1)
                             {
-                                stationhao = line[1];
+                                stationNumber = line[1];
 
                                 break;
                             }

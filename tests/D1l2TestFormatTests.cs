@@ -92,7 +92,7 @@ public class D1l2TestFormatTests
         ArrayList tools;
         D1l2TestFormat plugin = Start(out tools);
         Open(plugin);
-        FieldInfo station = typeof(D1l2TestFormat).GetField("stationhao", BindingFlags.NonPublic | BindingFlags.Instance);
+        FieldInfo station = typeof(D1l2TestFormat).GetField("stationNumber", BindingFlags.NonPublic | BindingFlags.Instance);
         plugin.MapMessageHandler(null, 0, 0, 0, Point.Empty, new PointF(121.4f, 31.45f), new ArrayList());
         Assert.Equal("58362", station.GetValue(plugin));
         plugin.MapMessageHandler(null, 0, 0, 0, Point.Empty, new PointF(121.6f, 31.4f), new ArrayList());
