@@ -313,21 +313,21 @@ namespace renvofen.micaps3
         /// <returns></returns>
         public override string TestFormatByHeader(string header)
         {
-            string RENVOFEN_MICAPS3_D1l2;
-            RENVOFEN_MICAPS3_D1l2 = "no";//默认值
+            string result;
+            result = "no";//默认值
             string[] strtmp;
             strtmp = ToStringArray(header);
             // A count below 2 means slot 2 is not filled, so the test stops here before reading
             // it.
             if (strtmp.Length < 2 || Convert.ToInt32(strtmp[0]) < 2)
             {
-                RENVOFEN_MICAPS3_D1l2 = "no";
-                return RENVOFEN_MICAPS3_D1l2;
+                result = "no";
+                return result;
             }
             // The header must start with "diamond" in any case, followed by the type number 33.
             if (strtmp[1].Trim().ToUpper() == "DIAMOND" && strtmp[2].Trim() == "33")
             {
-                RENVOFEN_MICAPS3_D1l2 = "yes";
+                result = "yes";
                 choice = strtmp[2].Trim();
                 // The file name comes from the earlier TestFormatByFileName call, so that call
                 // must come before this one for the chart to load the right file.
@@ -338,7 +338,7 @@ namespace renvofen.micaps3
             }
             // The name is cleared on every call, whether or not the header matched.
             d1Filename = null;
-            return RENVOFEN_MICAPS3_D1l2;
+            return result;
         }
 
         string IUserMessageHandler.RegisteredName
