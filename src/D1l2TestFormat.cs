@@ -21,7 +21,7 @@ namespace renvofen.micaps3
         private double latitude;
         private double longitude;
         private string stationNumber;
-        private string filename1;
+        private string testedFileName;
         private string choice;
         public Point lastpoint;
         public Point currpoint;
@@ -182,7 +182,7 @@ namespace renvofen.micaps3
             stationNumber = "-9999";
 
 
-            stationFilePath = filename1;
+            stationFilePath = testedFileName;
 
 
 
@@ -232,7 +232,7 @@ namespace renvofen.micaps3
         {
             // The name is kept for the header test, and "no" is returned so the header alone
             // decides.
-            filename1 = filename;
+            testedFileName = filename;
             return "no";
         }
         /// <summary>
@@ -331,7 +331,7 @@ namespace renvofen.micaps3
                 choice = strtmp[2].Trim();
                 // The file name comes from the earlier TestFormatByFileName call, so that call
                 // must come before this one for the chart to load the right file.
-                d1Filename = filename1;
+                d1Filename = testedFileName;
                 chart1d.readext(d1Filename);
                 chart1d.Visible = true;
                 chart1d.BringToFront();
