@@ -48,7 +48,6 @@ namespace renvofen.micaps3
                     }
                     pane.AddCurve(line[1], points, colors[pane.CurveList.Count % colors.Length], SymbolType.Circle);
                 }
-                fl.Close();
             }
             zedGraphControl1.AxisChange();
             zedGraphControl1.Invalidate();
